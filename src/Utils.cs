@@ -136,6 +136,27 @@ namespace pandorarc_uit
         }
 
         /// <summary>
+        /// Starts the agent from this program's folder with the loaded config file. Returns false,
+        /// after an alert, when the agent is not there.
+        /// </summary>
+        public static bool launchAgent()
+        {
+            string agentExec = System.IO.Path.Combine(GLOB.BinPath, "pandorarc_agent.exe");
+            string configFile = GLOB.CONF.ConfigFile;
+            // The agent's path comes from the directory this program was started from.
+            if (!System.IO.File.Exists(agentExec))
+            {
+                GLOB.log.alert("Cannot found " + agentExec + ".");
+                return false;
+            }
+
+            // The path is quoted so a config path with spaces stays a single argument after -f.
+            ArticaFiles.doubleQuote(ref configFile);
+            ArticaProcesses.runProcess(agentExec, "-f " + configFile, true, GLOB.BinPath, false);
+            return true;
+        }
+
+        /// <summary>
         /// Unknown names are logged and leave winType unchanged.
         /// </summary>
         private static void validWindow(string winName)

@@ -65,6 +65,7 @@ namespace pandorarc_uit
             // Records the link's right edge before any translation resizes it, so
             // label1_SizeChanged can keep it right-aligned.
             rightCreateUser = createUserHyp.Right;
+            this.createUserHyp.SizeChanged += new EventHandler(this.label1_SizeChanged);
 
             loadLanguage();
             // Moves focus to the icon panel so no text box starts focused.
@@ -96,23 +97,15 @@ namespace pandorarc_uit
             // Stops these processes before the new agent starts. The false argument is passed the
             // same way for each name.
             ArticaProcesses.killAllProcesses("ehorus_launcher", false);
-            ArticaProcesses.killAllProcesses("ehorus_agent", false);
+            ArticaProcesses.killAllProcesses("pandorarc_agent", false);
             ArticaProcesses.killAllProcesses("pandorarc_display", false);
             ArticaProcesses.killAllProcesses("pandorarc_cmd", false);
             ArticaProcesses.killAllProcesses("pandorarc_tray", false);
 
-            string agentExec = System.IO.Path.Combine(GLOB.BinPath, "pandorarc_agent.exe");
-            string configFile = GLOB.CONF.ConfigFile;
-            // The agent's path comes from the directory this program was started from.
-            if (!System.IO.File.Exists(agentExec))
+            if (!Utils.launchAgent())
             {
-                GLOB.log.alert("Cannot found " + agentExec + ".");
                 return;
             }
-
-            // The path is quoted so a config path with spaces stays a single argument after -f.
-            ArticaFiles.doubleQuote(ref configFile);
-            ArticaProcesses.runProcess(agentExec, "-f " + configFile, true, GLOB.BinPath, false);
             // Closing the only form ends Application.Run, so the program exits after launching the
             // agent.
             this.Close();
@@ -397,8 +390,7 @@ namespace pandorarc_uit
             this.createUserHyp.TabIndex = 17;
             this.createUserHyp.Text = "Create a Pandora RC user";
             this.createUserHyp.TextAlign = ContentAlignment.MiddleRight;
-            this.createUserHyp.SizeChanged += new EventHandler(this.label1_SizeChanged);
-            this.createUserHyp.Click += new EventHandler(this.label1_Click);
+            this.createUserHyp.Click += new EventHandler(this.btnCreateUser_Click);
             // 
             // titleIcon
             // 
