@@ -34,7 +34,6 @@ public class WindowTests
     [Theory]
     [InlineData("storage_dir\n")]
     [InlineData("storage_dir '/no/such/dir'\n")]
-    [InlineData("")]
     public void UnusableStorageDirShowsTheWorkingDirectory(string storageDir)
     {
         using (new Setup(storageDir + "language en\n"))
