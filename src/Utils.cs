@@ -219,7 +219,7 @@ namespace pandorarc_uit
             }
             else
             {
-                storageDir.Trim('\\');
+                storageDir = storageDir.TrimEnd('\\');
                 if (!System.IO.Directory.Exists(storageDir))
                 {
                     return null;
