@@ -63,9 +63,9 @@ namespace pandorarc_uit
             storageDir.Text = Utils.printStorageDir(System.IO.Directory.GetCurrentDirectory());
 
             // Records the link's right edge before any translation resizes it, so
-            // label1_SizeChanged can keep it right-aligned.
+            // createUserHyp_SizeChanged can keep it right-aligned.
             rightCreateUser = createUserHyp.Right;
-            this.createUserHyp.SizeChanged += new EventHandler(this.label1_SizeChanged);
+            this.createUserHyp.SizeChanged += new EventHandler(this.createUserHyp_SizeChanged);
 
             loadLanguage();
             // Moves focus to the icon panel so no text box starts focused.
@@ -187,7 +187,7 @@ namespace pandorarc_uit
             System.Diagnostics.Process.Start(urlCreateUser);
         }
 
-        private void label1_SizeChanged(object sender, EventArgs e)
+        private void createUserHyp_SizeChanged(object sender, EventArgs e)
         {
             // The label auto-sizes. Fixing its Left to rightCreateUser - Width makes it grow
             // leftwards, so its right edge stays where it was at load.
