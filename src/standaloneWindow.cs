@@ -13,7 +13,7 @@ namespace pandorarc_uit
     {
         private System.ComponentModel.IContainer components = null;
         private Label title;
-        private Panel panel4;
+        private Panel titleLine;
         private PictureBox statusIcon;
         private Label lblStatus;
         private Button btnClose;
@@ -59,7 +59,7 @@ namespace pandorarc_uit
         private void InitializeComponent()
         {
             this.title = new Label();
-            this.panel4 = new Panel();
+            this.titleLine = new Panel();
             this.statusIcon = new PictureBox();
             this.lblStatus = new Label();
             this.btnClose = new Button();
@@ -74,12 +74,12 @@ namespace pandorarc_uit
             this.title.Text = "Standalone agent";
             this.title.TextAlign = ContentAlignment.TopCenter;
             // 
-            // panel4
+            // titleLine
             // 
-            this.panel4.BackColor = SystemColors.ControlLight;
-            this.panel4.Location = new Point(0, 39);
-            this.panel4.Name = "panel4";
-            this.panel4.Size = new Size(480, 2);
+            this.titleLine.BackColor = SystemColors.ControlLight;
+            this.titleLine.Location = new Point(0, 39);
+            this.titleLine.Name = "titleLine";
+            this.titleLine.Size = new Size(480, 2);
             // 
             // statusIcon
             // 
@@ -120,7 +120,7 @@ namespace pandorarc_uit
             this.Controls.Add(this.btnClose);
             this.Controls.Add(this.lblStatus);
             this.Controls.Add(this.statusIcon);
-            this.Controls.Add(this.panel4);
+            this.Controls.Add(this.titleLine);
             this.Controls.Add(this.title);
             this.Font = new Font("Trebuchet MS", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.FormBorderStyle = FormBorderStyle.FixedSingle;

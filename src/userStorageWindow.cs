@@ -31,7 +31,7 @@ namespace pandorarc_uit
         private Label lblUser;
         private Label lblStorageDir;
         private Label lblLanguage;
-        private Panel panel4;
+        private Panel titleLine;
         private Label title;
         private Label createUserHyp;
         private Panel titleIcon;
@@ -231,7 +231,7 @@ namespace pandorarc_uit
             this.lblUser = new Label();
             this.lblStorageDir = new Label();
             this.lblLanguage = new Label();
-            this.panel4 = new Panel();
+            this.titleLine = new Panel();
             this.title = new Label();
             this.createUserHyp = new Label();
             this.titleIcon = new Panel();
@@ -358,13 +358,13 @@ namespace pandorarc_uit
             this.lblLanguage.Text = "Language";
             this.lblLanguage.TextAlign = ContentAlignment.TopRight;
             // 
-            // panel4
+            // titleLine
             // 
-            this.panel4.BackColor = SystemColors.ControlLight;
-            this.panel4.Location = new Point(0, 39);
-            this.panel4.Name = "panel4";
-            this.panel4.Size = new Size(775, 2);
-            this.panel4.TabIndex = 14;
+            this.titleLine.BackColor = SystemColors.ControlLight;
+            this.titleLine.Location = new Point(0, 39);
+            this.titleLine.Name = "titleLine";
+            this.titleLine.Size = new Size(775, 2);
+            this.titleLine.TabIndex = 14;
             // 
             // title
             // 
@@ -413,7 +413,7 @@ namespace pandorarc_uit
             this.Controls.Add(this.titleIcon);
             this.Controls.Add(this.createUserHyp);
             this.Controls.Add(this.title);
-            this.Controls.Add(this.panel4);
+            this.Controls.Add(this.titleLine);
             this.Controls.Add(this.lblLanguage);
             this.Controls.Add(this.lblStorageDir);
             this.Controls.Add(this.lblUser);
